@@ -1,0 +1,18 @@
+// Plain stand-in for the Google Play Games plug-in's BasicApi and OurUtils members used by UnsupportedAppStateClient.
+namespace GooglePlayGames.BasicApi {
+	public interface OnStateLoadedListener { }
+
+	public interface AppStateClient {
+		void LoadState(int slot, OnStateLoadedListener listener);
+		void UpdateState(int slot, byte[] data, OnStateLoadedListener listener);
+	}
+}
+
+namespace GooglePlayGames.OurUtils {
+	public static class Misc {
+		public static T CheckNotNull<T>(T value) {
+			if (value == null) throw new System.ArgumentNullException();
+			return value;
+		}
+	}
+}
