@@ -118,6 +118,7 @@ public class MusicManager : MonoBehaviour {
 		if(BGMmenu != null && !isMute){
 			BGMmenu.Play();
 			BGMPlay.Stop();
+			BGMLose.Stop();
 			currentBGM = BGMmenu;
 		}
 
@@ -129,6 +130,7 @@ public class MusicManager : MonoBehaviour {
 		
 		if(BGMPlay != null && !isMute){
 			BGMmenu.Stop();
+			BGMLose.Stop();
 			BGMPlay.Play();
 			currentBGM = BGMPlay;
 		}

@@ -94,12 +94,11 @@ public static class Host
         keysNow = keysNext;
         keysNext = new HashSet<KeyCode>();
 
-        foreach (MonoBehaviour m in behaviours.ToArray())
-            if (!m.started && m.awoken && m.on && Live(m)) { m.started = true; Call(m, "Start", null); }
-
+        Starts();
         fixedAcc += deltaTime;
         while (fixedAcc >= Time.fixedDeltaTime - 1e-6)
         {
+            Starts();
             fixedAcc -= Time.fixedDeltaTime;
             float frameDelta = deltaTime;
             deltaTime = Time.fixedDeltaTime;
@@ -109,6 +108,7 @@ public static class Host
             deltaTime = frameDelta;
         }
 
+        Starts();
         foreach (MonoBehaviour m in behaviours.ToArray())
             if (m.started && m.on && Live(m)) Call(m, "Update", null);
 
@@ -132,6 +132,19 @@ public static class Host
 
         if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadScene(s); }
         keysNow.Clear();
+    }
+
+    // Start comes before a component's first physics step or Update, even when it was made during this frame;
+    // an object already marked for destroying gets none.
+    static void Starts()
+    {
+        for (bool more = true; more;)
+        {
+            more = false;
+            foreach (MonoBehaviour m in behaviours.ToArray())
+                if (!m.started && m.awoken && m.on && Live(m) && !pendingDestroy.Exists(o => ReferenceEquals(o, m.go)))
+                { m.started = more = true; Call(m, "Start", null); }
+        }
     }
 
     public static void Wait(float seconds)
