@@ -25,7 +25,7 @@ public static class Host
     internal static int held, buildingPrefab, frame;
     internal static string pendingScene;
     internal static double time, fixedAcc;
-    internal static float deltaTime, unscaledDeltaTime, timeScale = 1;
+    internal static float deltaTime, timeScale = 1;
     static readonly Dictionary<(Type, string), MethodInfo> methods = new();
     const BindingFlags All = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -50,7 +50,7 @@ public static class Host
         held = buildingPrefab = frame = 0;
         pendingScene = null;
         time = fixedAcc = 0;
-        deltaTime = unscaledDeltaTime = 0;
+        deltaTime = 0;
         timeScale = 1;
         Random.rng = new System.Random(0);
         PlayerPrefs.Clear();
@@ -88,7 +88,6 @@ public static class Host
     public static void Frame(float seconds)
     {
         frame++;
-        unscaledDeltaTime = seconds;
         deltaTime = seconds * timeScale;
         time += deltaTime;
         keysNow = keysNext;

@@ -12,10 +12,8 @@ public static class Time
 {
     public static float time => (float)Host.time;
     public static float deltaTime => Host.deltaTime;
-    public static float unscaledDeltaTime => Host.unscaledDeltaTime;
     public static float fixedDeltaTime => 0.02f;
     public static float timeScale { get { return Host.timeScale; } set { Host.timeScale = value; } }
-    public static int frameCount => Host.frame;
 }
 
 public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
@@ -109,7 +107,6 @@ public static class PlayerPrefs
     public static void SetInt(string key, int value) { prefs[key] = value; }
     public static void SetFloat(string key, float value) { prefs[key] = value; }
     public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
-    public static bool HasKey(string key) => prefs.ContainsKey(key);
 
     public static void Save()
     {
@@ -181,6 +178,4 @@ public class Animator : Behaviour
     Dictionary<string, object> values = new();
     public void SetBool(string name, bool value) { values[name] = value; }
     public void SetFloat(string name, float value) { values[name] = value; }
-    public bool GetBool(string name) => values.TryGetValue(name, out object v) && v is bool b && b;
-    public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0;
 }
