@@ -16,7 +16,7 @@ public static class Time
     public static float timeScale { get { return Host.timeScale; } set { Host.timeScale = value; } }
 }
 
-public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+public enum KeyCode { None = 0, Escape = 27 }
 
 public static class Input
 {

@@ -71,7 +71,6 @@ public sealed class GameObject : Object
     internal readonly RectTransform tf;
     internal bool isPrefab, kept, selfActive = true;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name)
     {
         this.name = name;
@@ -197,7 +196,6 @@ public class Transform : Component, IEnumerable
     }
     public Transform FindChild(string name) => Find(name);
 
-    public void Translate(Vector3 translation) { position += translation; }
     public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
 
     public IEnumerator GetEnumerator() { for (int i = 0; i < kids.Count; i++) yield return kids[i]; }
