@@ -100,7 +100,29 @@ public static class Program
 		foreach (Button b in Object.FindObjectsOfType<Button>())
 			sb.Append('[').Append(b.name).AppendLine(b.interactable ? "]" : "] (disabled)");
 		foreach (Image i in Object.FindObjectsOfType<Image>())
-			if (i.sprite != null) sb.Append(i.name).Append(" <").Append(i.sprite.name).AppendLine(">");
+		{
+			if (i.sprite == null) continue;
+			sb.Append(i.name).Append(" <").Append(i.sprite.name).Append('>');
+			Vector2 size = i.GetComponent<RectTransform>().sizeDelta;
+			sb.AppendLine(size != Vector2.zero ? " width " + Num(size.x) : "");
+		}
+		// The race: the camera, then each pony where it is and the accessories (objects made from accessories/ prefabs) under it.
+		if (Object.FindObjectOfType<GameManager>() != null && Camera.main != null)
+		{
+			sb.Append("camera at x ").AppendLine(Num(Camera.main.transform.position.x));
+			var horses = new List<HorseController>(Object.FindObjectsOfType<HorseController>());
+			horses.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+			foreach (HorseController h in horses)
+			{
+				Vector3 p = h.transform.position;
+				SpriteRenderer r = h.GetComponent<SpriteRenderer>();
+				sb.Append(h.name).Append(" <").Append(r != null && r.sprite != null ? r.sprite.name : "").Append("> at (")
+					.Append(Num(p.x)).Append(", ").Append(Num(p.y)).Append(')');
+				var worn = new List<string>();
+				Worn(h.transform, worn);
+				sb.AppendLine(worn.Count == 0 ? "" : " wearing " + string.Join(", ", worn));
+			}
+		}
 		// Every BGM source playing (the game can leave two on: menu and game over).
 		var music = new List<string>();
 		foreach (MusicManager m in Object.FindObjectsOfType<MusicManager>())
@@ -108,6 +130,15 @@ public static class Program
 				if (a != null && a.isPlaying) music.Add(a.clip != null ? a.clip.name : a.name);
 		sb.Append("music: ").Append(music.Count == 0 ? "none" : string.Join(", ", music));
 		return sb.ToString();
+	}
+
+	static void Worn(Transform t, List<string> worn)
+	{
+		foreach (Transform c in t)
+		{
+			if (Resources.Load("accessories/" + c.name) != null) worn.Add(c.name);
+			Worn(c, worn);
+		}
 	}
 
 	static string Num(float v)
