@@ -208,10 +208,10 @@ public static class Host
         if (m.on && !m.enabledCalled && !m.destroyed && m.go.activeInHierarchy) { m.enabledCalled = true; Call(m, "OnEnable", null); }
     }
 
-    internal static void Deactivate(MonoBehaviour m, bool stopRoutines)
+    internal static void Deactivate(MonoBehaviour m)
     {
         if (m.enabledCalled) { m.enabledCalled = false; Call(m, "OnDisable", null); }
-        if (stopRoutines) foreach (Routine r in routines) if (ReferenceEquals(r.owner, m)) r.done = true;
+        foreach (Routine r in routines) if (ReferenceEquals(r.owner, m)) r.done = true;
     }
 
     internal static void ActiveChanged(GameObject g, bool was)
@@ -223,7 +223,7 @@ public static class Host
     {
         if (!root && !g.selfActive) return;
         foreach (Component c in g.comps.ToArray())
-            if (c is MonoBehaviour m) { if (active) Activate(m); else Deactivate(m, true); }
+            if (c is MonoBehaviour m) { if (active) Activate(m); else Deactivate(m); }
         foreach (Transform k in g.tf.kids.ToArray()) Propagate(k.gameObject, active, false);
     }
 
@@ -256,7 +256,7 @@ public static class Host
         }
         else if (o is Component c && !(c is Transform))
         {
-            if (c is MonoBehaviour m) Deactivate(m, true);
+            if (c is MonoBehaviour m) Deactivate(m);
             c.go.comps.RemoveAll(x => ReferenceEquals(x, c));
             c.destroyed = true;
         }
@@ -347,7 +347,7 @@ public static class Host
         r.done = true;
     }
 
-    // Instantiate: clones a GameObject hierarchy as a new scene root (see host-api.md).
+    // Instantiate: clones a GameObject hierarchy as a new scene root.
     internal static Object Clone(Object original)
     {
         if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");

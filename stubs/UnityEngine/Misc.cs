@@ -94,7 +94,6 @@ public static class PlayerPrefs
             string key = Unescape(f[1]), v = Unescape(f[2]);
             if (f[0] == "int" && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) prefs[key] = i;
             else if (f[0] == "float" && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float x)) prefs[key] = x;
-            else if (f[0] == "string") prefs[key] = v;
         }
     }
 
@@ -102,11 +101,8 @@ public static class PlayerPrefs
     public static int GetInt(string key, int defaultValue) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
     public static float GetFloat(string key) => GetFloat(key, 0);
     public static float GetFloat(string key, float defaultValue) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-    public static string GetString(string key) => GetString(key, "");
-    public static string GetString(string key, string defaultValue) => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
     public static void SetInt(string key, int value) { prefs[key] = value; }
     public static void SetFloat(string key, float value) { prefs[key] = value; }
-    public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
 
     public static void Save()
     {
@@ -114,7 +110,7 @@ public static class PlayerPrefs
         StringBuilder sb = new();
         foreach (KeyValuePair<string, object> kv in prefs)
         {
-            string kind = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
+            string kind = kv.Value is int ? "int" : "float";
             string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
             sb.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
         }

@@ -82,7 +82,6 @@ public sealed class GameObject : Object
     public string tag { get; set; } = "Untagged";
     public int layer { get; set; }
     public Transform transform => tf;
-    public bool activeSelf => selfActive;
     public bool activeInHierarchy => !destroyed && selfActive && (tf.parent is null || tf.parent.gameObject.activeInHierarchy);
 
     public void SetActive(bool value)
@@ -129,16 +128,6 @@ public class Component : Object
 public class Behaviour : Component
 {
     internal bool on = true;
-    public bool enabled
-    {
-        get { return on; }
-        set
-        {
-            if (on == value) return;
-            on = value;
-            if (this is MonoBehaviour m && go.activeInHierarchy) { if (value) Host.Activate(m); else Host.Deactivate(m, false); }
-        }
-    }
 }
 
 public class MonoBehaviour : Behaviour

@@ -7,22 +7,18 @@ namespace UnityEngine;
 public class Rigidbody2D : Component
 {
     public Vector2 velocity { get; set; }
-    public float gravityScale { get; set; } = 1;
-    public float mass { get; set; } = 1;
-    public bool isKinematic { get; set; }
     public Vector2 position
     {
         get { return transform.position; }
         set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
     }
-    public void AddForce(Vector2 force) { velocity += force * Time.fixedDeltaTime / mass; }
+    public void AddForce(Vector2 force) { velocity += force * Time.fixedDeltaTime; }
 }
 
 public abstract class Collider2D : Behaviour
 {
     public bool isTrigger { get; set; }
-    public Vector2 offset { get; set; }
-    internal Vector2 center => (Vector2)transform.position + offset;
+    internal Vector2 center => transform.position;
     internal abstract Vector2 half { get; }
     public Bounds bounds => new Bounds(new Vector3(center.x, center.y, transform.position.z), half * 2);
     internal float top => center.y + half.y;
@@ -64,8 +60,6 @@ public class Collision2D
 public struct RaycastHit2D
 {
     public Collider2D collider;
-    public Vector2 point;
-    public float distance;
 }
 
 public struct LayerMask
@@ -99,7 +93,7 @@ public static class Physics2D
         return list;
     }
 
-    // One step: gravity, motion, then trigger and solid contacts (see host-api.md).
+    // One step: gravity, motion, then trigger and solid contacts.
     internal static void Step(float dt)
     {
         foreach (GameObject g in Host.objects.ToArray())
@@ -107,7 +101,7 @@ public static class Physics2D
             if (!Host.Visible(g)) continue;
             var rb = g.GetComponent<Rigidbody2D>();
             if (rb == null) continue;
-            if (!rb.isKinematic) rb.velocity += new Vector2(0, Gravity * rb.gravityScale * dt);
+            rb.velocity += new Vector2(0, Gravity * dt);
             g.transform.position += (Vector3)(rb.velocity * dt);
         }
 
@@ -132,8 +126,7 @@ public static class Physics2D
                     if (!triggers.Contains(key)) { Send(a, "OnTriggerEnter2D", b); Send(b, "OnTriggerEnter2D", a); }
                     continue;
                 }
-                bool da = ra != null && !ra.isKinematic, db = rb != null && !rb.isKinematic;
-                if (!da && !db) continue;
+                bool da = ra != null, db = rb != null;
                 if (Overlap(a, b, 0))
                 {
                     bool aOnB = da && (!db || a.center.y >= b.center.y);
@@ -216,7 +209,6 @@ public static class Physics2D
             float t = col is CircleCollider2D circle ? RayCircle(origin, dir, col.center, circle.radius) : RayBox(origin, dir, col.center, col.half);
             if (t >= 0 && t <= best && (hit.collider == null || t < best)) { best = t; hit.collider = col; }
         }
-        if (hit.collider != null) { hit.distance = best; hit.point = origin + dir * best; }
         return hit;
     }
 
