@@ -119,7 +119,7 @@ public static class Program
 				sb.Append(h.name).Append(" <").Append(r != null && r.sprite != null ? r.sprite.name : "").Append("> at (")
 					.Append(Num(p.x)).Append(", ").Append(Num(p.y)).Append(')');
 				var worn = new List<string>();
-				Worn(h.transform, worn);
+				GameObjectUtil.IterateChildren(h.gameObject, c => { if (Resources.Load("accessories/" + c.name) != null) worn.Add(c.name); }, true);
 				sb.AppendLine(worn.Count == 0 ? "" : " wearing " + string.Join(", ", worn));
 			}
 		}
@@ -130,15 +130,6 @@ public static class Program
 				if (a != null && a.isPlaying) music.Add(a.clip != null ? a.clip.name : a.name);
 		sb.Append("music: ").Append(music.Count == 0 ? "none" : string.Join(", ", music));
 		return sb.ToString();
-	}
-
-	static void Worn(Transform t, List<string> worn)
-	{
-		foreach (Transform c in t)
-		{
-			if (Resources.Load("accessories/" + c.name) != null) worn.Add(c.name);
-			Worn(c, worn);
-		}
 	}
 
 	static string Num(float v)
