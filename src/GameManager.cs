@@ -132,7 +132,6 @@ public class GameManager : MonoBehaviour
                   else if (child.name == "pony1_head")
                   {
                       attachAccessories(1, "clown", child);
-                      attachAccessories(9, "shoesRRear", child);
                       attachAccessories(7, "feather", child);
                       attachAccessories(2, "hat", child);
                       attachAccessories(8, "unicorn", child);
@@ -226,7 +225,7 @@ public class GameManager : MonoBehaviour
             playerHorse = GameObject.FindObjectOfType<PlayerHorseController>();
             playerHorse.initHorse();
 		GameObject.Find ("Main Camera").GetComponent<CameraFollow> ().reset ();
-        // Called on every start, so repeated restarts add the listeners again.
+        // Called on every start; the listeners are removed before they are added, so each is added once.
         initUIGameplayButtonTrigger();
 
         }
@@ -308,9 +307,11 @@ public class GameManager : MonoBehaviour
         playerHorse = GameObject.FindObjectOfType<PlayerHorseController>();
         
         GameObject nitroButtonObject = GameObject.Find("Nitro Button");
+        nitroButtonObject.GetComponent<Button>().onClick.RemoveListener(playerHorse.ActivateNitro);
         nitroButtonObject.GetComponent<Button>().onClick.AddListener(playerHorse.ActivateNitro);
 
         GameObject jumpButtonObject = GameObject.Find("Jump Button");
+        jumpButtonObject.GetComponent<Button>().onClick.RemoveListener(GameObject.FindWithTag("Player").GetComponent<HorseController>().Jump);
         jumpButtonObject.GetComponent<Button>().onClick.AddListener(GameObject.FindWithTag("Player").GetComponent<HorseController>().Jump);
 
         GameObject runButtonObject = GameObject.Find("Run Button");

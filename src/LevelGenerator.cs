@@ -131,9 +131,12 @@ public class LevelGenerator : MonoBehaviour
     /// </summary>
     public void ResetLevel()
     {
-        for(int i =0; i < level.transform.childCount;i++)
+        for(int i =0; i < layers.Count;i++)
         {
             AddLayer(layers[i], listofXstart[i][listofXstart[i].Count - 1]);
+            // AddLayer takes an end x and the recorded x is a centre, so the new tile is set back on it.
+            Transform tile = layers[i][layers[i].Count - 1].transform;
+            tile.position = new Vector2(listofXstart[i][listofXstart[i].Count - 1], tile.position.y);
         }
     }
 }

@@ -115,11 +115,11 @@ public class MusicManager : MonoBehaviour {
 
 		initSound();
 
+		currentBGM = BGMmenu;
 		if(BGMmenu != null && !isMute){
 			BGMmenu.Play();
 			BGMPlay.Stop();
 			BGMLose.Stop();
-			currentBGM = BGMmenu;
 		}
 
 	}
@@ -128,11 +128,11 @@ public class MusicManager : MonoBehaviour {
 		
 		initSound();
 		
+		currentBGM = BGMPlay;
 		if(BGMPlay != null && !isMute){
 			BGMmenu.Stop();
 			BGMLose.Stop();
 			BGMPlay.Play();
-			currentBGM = BGMPlay;
 		}
 
 		// The start sound is looked up on every call and throws if no object with that name
@@ -149,10 +149,10 @@ public class MusicManager : MonoBehaviour {
 		
 		initSound();
 		
+		currentBGM = BGMLose;
 		if(BGMLose != null && !isMute){
 			BGMPlay.Stop();
 			BGMLose.Play();
-			currentBGM = BGMLose;
 		}
 		
 	}

@@ -358,6 +358,10 @@ public class PlayerHorseController : MonoBehaviour
         {
             gameManager.currentNitro += 1;
             ActivateNitro();
+            if (nitroText != null)
+            {
+                nitroText.text = gameManager.currentNitro.ToString();
+            }
             Destroy(coll.gameObject);
         }
 		

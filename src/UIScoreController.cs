@@ -9,6 +9,7 @@ public class UIScoreController: MonoBehaviour {
 	public GameObject resultButton;
 	public List<Sprite> rankImages;
 	private bool adsIsShown = false;
+	private List<GameObject> scorePanels = new List<GameObject>();
 
 	private GameObject UIExitBtn;
 	private GameObject UIPlayAgainBtn;
@@ -143,10 +144,16 @@ public class UIScoreController: MonoBehaviour {
 		}
 		
 		
+		// OnDisable resets the counter, so the next refresh replaces the rows built before.
+		if (counterMovingPanel == 0) {
+			foreach (GameObject panel in scorePanels) {
+				Destroy (panel);
+			}
+			scorePanels.Clear ();
+		}
 		for (int i = 0; i < 5; i++) {
 			// Rows below counterMovingPanel were already built on an earlier pass, so a repeated
-			// refresh only adds the missing rows. OnDisable resets the counter, so the next time
-			// the screen opens it builds all rows again.
+			// refresh only adds the missing rows.
 			if (i >= counterMovingPanel) {
 				// A zero entry in the finish queue marks an empty slot, and every later slot is
 				// treated as empty too. Non-zero entries are 1-based horse numbers, hence the "-
@@ -157,6 +164,7 @@ public class UIScoreController: MonoBehaviour {
 				
 				GameObject original = Resources.Load ("UI/ScorePanelSmaller") as GameObject;
 				GameObject scorePanel = Instantiate (original) as GameObject;
+				scorePanels.Add (scorePanel);
 				scorePanel.transform.SetParent(GameObject.Find("UIScorePanel").transform, false);
 				
 				float scoreWidth = Screen.height / 6f;

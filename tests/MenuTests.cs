@@ -44,6 +44,12 @@ public class MenuTests : Play
 	{
 		Assert.EndsWith("music: none", Do("wait 3.1", "tap SoundOffButton"));
 		Assert.EndsWith("music: menu", Do("tap SoundOnButton"));
+		// Muted on the title, unmuting in the race plays the race's music
+		Do("tap SoundOffButton");
+		ToRace();
+		Assert.EndsWith("music: none", Do("tap StartButton", "wait 3.6"));
+		UnityEngine.Object.FindObjectOfType<GameStateController>().muteSound(false);
+		Assert.EndsWith("music: race", Program.Screen());
 	}
 
 	[Fact]
@@ -126,10 +132,13 @@ public class MenuTests : Play
 		Assert.False(Shown("equipNextButton") || Shown("accessoriesItem2"));
 		Assert.Equal("30", GameObject.Find("accessoriesItem1").transform.Find("itemPrice").GetComponent<Text>().text);
 		Do("tap equipBackButton");
+		PlayerPrefs.SetInt("AccessoriesEquipped#9", 1); // the shoes, on the legs alone
 		ToRace();
 		Transform head = Horse(1).transform.Find("pony1_head");
 		Assert.NotNull(head.Find("hat"));
 		Assert.Null(head.Find("clown"));
+		Assert.Null(head.Find("shoesRRear"));
+		Assert.NotNull(Horse(1).transform.Find("pony1_R-bleg3").Find("shoesRRear"));
 		Assert.NotNull(Horse(1).transform.Find("pony1_body").Find("jetpack"));
 		Assert.Equal("2", Text("Nitro Count"));
 	}

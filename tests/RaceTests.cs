@@ -214,6 +214,9 @@ public class RaceTests : Play
 		Assert.True(trees == null);
 		foreach (string strip in new[] { "Sky", "Hills", "Trees" })
 			Assert.Contains(layers.Cast<Transform>(), t => t.name == strip && t.position.x - 10 > 50);
+		int tiles = layers.childCount;
+		Object.FindObjectOfType<LevelGenerator>().ResetLevel();
+		Assert.Equal(tiles + 3, layers.childCount);
 	}
 
 	[Fact]
@@ -228,6 +231,8 @@ public class RaceTests : Play
 		Put(P, FinishX - 0.8f);
 		RaceToEnd();
 		for (int i = 2; i <= 5; i++) Put(Horse(i), FinishX - 0.2f - 0.3f * i);
+		// The results left and opened again before the rivals finish: their rows replace the player's
+		Do("tap UIEquiipBtn", "tap equipBackButton");
 		Do("wait 3");
 		Transform rows = GameObject.Find("UIScorePanel").transform;
 		Assert.Equal(5, rows.childCount);

@@ -10,6 +10,7 @@ namespace UnityEngine.Events
     {
         internal List<UnityAction> calls = new();
         public void AddListener(UnityAction call) { calls.Add(call); }
+        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 }
