@@ -96,9 +96,9 @@ public class HorseController : MonoBehaviour
         // normal limit.
         if (isNitroActive && !isHurt && !isInTheAir & !(isFinish))
         {
-            Vector2 verticalForce = this.GetComponent<Rigidbody2D>().velocity;
-            verticalForce.x = Mathf.Clamp(verticalForce.x + (forwardAcceleration * 0.27f), 0.0f, forwardVelocityLimit * 1.1f);
-            GetComponent<Rigidbody2D>().velocity = verticalForce;
+            Vector2 velocity = this.GetComponent<Rigidbody2D>().velocity;
+            velocity.x = Mathf.Clamp(velocity.x + (forwardAcceleration * 0.27f), 0.0f, forwardVelocityLimit * 1.1f);
+            GetComponent<Rigidbody2D>().velocity = velocity;
         }
 
         animator.SetFloat("velocity", this.GetComponent<Rigidbody2D>().velocity.x);
@@ -109,9 +109,9 @@ public class HorseController : MonoBehaviour
     /// </summary>
     public void walk()
     {
-        Vector2 verticalForce = this.GetComponent<Rigidbody2D>().velocity;
-        verticalForce.x = Mathf.Clamp(verticalForce.x + 1.6f, 0.0f, 7.0f);
-        GetComponent<Rigidbody2D>().velocity = verticalForce;
+        Vector2 velocity = this.GetComponent<Rigidbody2D>().velocity;
+        velocity.x = Mathf.Clamp(velocity.x + 1.6f, 0.0f, 7.0f);
+        GetComponent<Rigidbody2D>().velocity = velocity;
 
 
         GameObject soundEffectRun = GameObject.Find("SFXRun");
@@ -155,9 +155,9 @@ public class HorseController : MonoBehaviour
             currentEnergy -= energyDepletionRatePerTap;
         }
 
-        Vector2 verticalForce = this.GetComponent<Rigidbody2D>().velocity;
-        verticalForce.x = Mathf.Clamp(verticalForce.x + forwardAcceleration, 0.0f, forwardVelocityLimit);
-        GetComponent<Rigidbody2D>().velocity = verticalForce;
+        Vector2 velocity = this.GetComponent<Rigidbody2D>().velocity;
+        velocity.x = Mathf.Clamp(velocity.x + forwardAcceleration, 0.0f, forwardVelocityLimit);
+        GetComponent<Rigidbody2D>().velocity = velocity;
 
         GameObject soundEffectRun = GameObject.Find("SFXRun");
         if (soundEffectRun && !MusicManager.instance.isMute)

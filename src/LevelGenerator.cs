@@ -78,7 +78,7 @@ public class LevelGenerator : MonoBehaviour
 
         var layersToRemove = new List<GameObject> ();
 
-        var removeLayers = true;
+        var addLayers = true;
 
         var cameraX = Camera.main.transform.position.x;
 
@@ -94,9 +94,9 @@ public class LevelGenerator : MonoBehaviour
                 layerWidth = layerRenderer.sprite.bounds.size.x;
             }
 
-            var layerTransform = layer.transform.FindChild ("Marker");
-            if (layerTransform != null) {
-                layerWidth = layerTransform.transform.localScale.x;
+            var markerTransform = layer.transform.FindChild ("Marker");
+            if (markerTransform != null) {
+                layerWidth = markerTransform.transform.localScale.x;
             }
 
             var layerStartX = layer.transform.position.x - layerWidth * 0.5f;
@@ -104,7 +104,7 @@ public class LevelGenerator : MonoBehaviour
 
             // A tile is added only when no tile starts ahead of the camera.
             if (layerStartX > addLayersX) {
-                removeLayers = false;
+                addLayers = false;
             }
 
             if (layerEndX < removeLayersX) {
@@ -121,7 +121,7 @@ public class LevelGenerator : MonoBehaviour
             Destroy (layer);
         }
 
-        if (removeLayers) {
+        if (addLayers) {
             AddLayer (currentLayers, farthestLayerEndX);
         }
     }

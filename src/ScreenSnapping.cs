@@ -10,9 +10,8 @@ public class ScreenSnapping : MonoBehaviour {
 	/// </summary>
 	public void reSnap() {
         Transform centerLeft = transform.FindChild("CenterLeft");
-        // The value is an x offset even though it is named deltaY.
-        float deltaY = Camera.main.ScreenToWorldPoint(Vector2.zero).x - centerLeft.position.x;
-        GameObject.FindWithTag("Level").transform.Translate(deltaY, 0, 0);
-        GameObject.Find ("Horses").transform.Translate (deltaY, 0, 0);
+        float deltaX = Camera.main.ScreenToWorldPoint(Vector2.zero).x - centerLeft.position.x;
+        GameObject.FindWithTag("Level").transform.Translate(deltaX, 0, 0);
+        GameObject.Find ("Horses").transform.Translate (deltaX, 0, 0);
 	}
 }

@@ -167,13 +167,13 @@ public class UIScoreController: MonoBehaviour {
 				scorePanels.Add (scorePanel);
 				scorePanel.transform.SetParent(GameObject.Find("UIScorePanel").transform, false);
 				
-				float scoreWidth = Screen.height / 6f;
+				float scoreHeight = Screen.height / 6f;
 				
 				Vector3 tmpPos = scorePanel.transform.position;
 				Vector3 ownerPos = scorePanel.transform.position;
 				// Each row is moved down by one sixth of the screen height per earlier row. On a
 				// 1080-pixel screen the step is 180 pixels.
-				tmpPos.y = ownerPos.y -(counterMovingPanel * scoreWidth);
+				tmpPos.y = ownerPos.y -(counterMovingPanel * scoreHeight);
 				scorePanel.transform.position = tmpPos;
 				// Hides the top i stars, so first place keeps all five and fifth place keeps one.
 				// For example, i = 2 hides star5 and star4.
@@ -189,7 +189,7 @@ public class UIScoreController: MonoBehaviour {
 					rImg.GetComponent<Image>().sprite = UnityEngine.Object.FindObjectOfType<UIScoreController>().rankImages[i];
 				}
 				
-				GameObject pThunmb = scorePanel.transform.Find ("ponyThumbnail").gameObject;
+				GameObject ponyThumbnail = scorePanel.transform.Find ("ponyThumbnail").gameObject;
 				int horseType = GameData.instance.horseType [GameData.instance.horseFinishQueue [i] - 1];
 				GameObject aSelect = scorePanel.transform.Find("arrowSelect").gameObject;
 				aSelect.SetActive(false);
@@ -263,9 +263,9 @@ public class UIScoreController: MonoBehaviour {
 					
 				}
 				
-				if (pThunmb) {
+				if (ponyThumbnail) {
 					// Horse types are 1-based, while the sprite list is 0-based.
-					pThunmb.GetComponent<Image>().sprite = UnityEngine.Object.FindObjectOfType<GameStateController>().horses[horseType-1];
+					ponyThumbnail.GetComponent<Image>().sprite = UnityEngine.Object.FindObjectOfType<GameStateController>().horses[horseType-1];
 				}
 				
 				GameObject scoreText = scorePanel.transform.Find ("pointText").gameObject;
