@@ -62,12 +62,12 @@ public class GameManager : MonoBehaviour
         horse.transform.parent = GameObject.Find("Horses").transform;
         if(i == 1)
         {
-            PlayerHorseController playerHorseController = horse.AddComponent<PlayerHorseController>();
+            horse.AddComponent<PlayerHorseController>();
             horse.tag = "Player";
         }
         else
         {
-            RivalHorseController rivalHorseController = horse.AddComponent<RivalHorseController>();
+            horse.AddComponent<RivalHorseController>();
         }
         // Other code finds horses by this exact name ("horse number 1" is the player), so the
         // format must stay the same.
@@ -84,7 +84,6 @@ public class GameManager : MonoBehaviour
                   spriteRendererComponent.sortingLayerName = "Horse" + i;
               },true); //recursive 
 
-        int level = GameData.instance.horseLevel;
         float horseBaseAcceleration = GameData.instance.horseBaseAcceleration;
         float horseBaseSpeed = GameData.instance.horseBaseTopSpeed;
         float horseBaseJump=GameData.instance.horseBaseJumpForce;
@@ -210,8 +209,6 @@ public class GameManager : MonoBehaviour
                     print (horses [i].name);
                     horses [i].transform.position = new Vector3 (horseStartingPositionX + (j - 1) * horsePositionOffsetX, horseStartingPositionY + (j - 1) * horsePositionOffsetY,  horses [i].transform.position.z);
                     horses [i].reset ();
-                    Vector2 position = horses [i].rigidbody2D.position;
-                    position.Set (horseStartingPositionX + (j - 1) * horsePositionOffsetX, horses [i].rigidbody2D.position.y);
                     break;
                 }
           }
@@ -313,8 +310,6 @@ public class GameManager : MonoBehaviour
         GameObject jumpButtonObject = GameObject.Find("Jump Button");
         jumpButtonObject.GetComponent<Button>().onClick.RemoveListener(GameObject.FindWithTag("Player").GetComponent<HorseController>().Jump);
         jumpButtonObject.GetComponent<Button>().onClick.AddListener(GameObject.FindWithTag("Player").GetComponent<HorseController>().Jump);
-
-        GameObject runButtonObject = GameObject.Find("Run Button");
       
     }
 

@@ -22,7 +22,7 @@ public class UIGameplayController : MonoBehaviour {
 		// Expects a prefab at Resources/Levels/Level N for the current level; Instantiate fails if
 		// it is absent.
 		GameObject map = Resources.Load ("Levels/Level "+GameData.instance.level) as GameObject;
-		GameObject levelObject = Instantiate(map) as GameObject;
+		Instantiate(map);
 		GameObject.Find ("BackgroundPreview").SetActive (false);
 		FindObjectOfType<ScreenSnapping> ().reSnap ();
 		adsPanel = GameObject.Find ("AdsPanel");

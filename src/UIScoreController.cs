@@ -170,10 +170,9 @@ public class UIScoreController: MonoBehaviour {
 				float scoreHeight = Screen.height / 6f;
 				
 				Vector3 tmpPos = scorePanel.transform.position;
-				Vector3 ownerPos = scorePanel.transform.position;
 				// Each row is moved down by one sixth of the screen height per earlier row. On a
 				// 1080-pixel screen the step is 180 pixels.
-				tmpPos.y = ownerPos.y -(counterMovingPanel * scoreHeight);
+				tmpPos.y -= counterMovingPanel * scoreHeight;
 				scorePanel.transform.position = tmpPos;
 				// Hides the top i stars, so first place keeps all five and fifth place keeps one.
 				// For example, i = 2 hides star5 and star4.
