@@ -342,8 +342,6 @@ public class UIScoreController: MonoBehaviour {
 		
 		Vector2  previousVector = GameData.instance.getHorseLevelAndRemainingPercentage (horseType, previousExp);
 		
-		Vector2 currentVector = GameData.instance.getHorseLevelAndRemainingPercentage (horseType, currentExp);
-		
 		// The bar starts from the experience the pony had before the race. It only animates when
 		// experience actually increased.
 		updatePonyLevel ((int)previousVector.x, previousVector.y);
