@@ -1,4 +1,4 @@
-// The menu jobs (1-6, 17, 18, 21) on GameScene, and the rules they rest on.
+// The menus on GameScene: title, instructions, sound, levels, ponies, equipment and coin shops, the Play Games plug-in; and the rules they rest on.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,7 +15,7 @@ public class MenuTests : Play
 	static string Sprite(string image) { return GameObject.Find(image).GetComponent<Image>().sprite.name; }
 
 	[Fact]
-	public void Job01_Launch()
+	public void Launch()
 	{
 		Assert.True(Shown("Splash") && Shown("UITitle"));
 		Do("wait 2.9");
@@ -27,7 +27,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job02_InstructionsAndBack()
+	public void InstructionsAndBack()
 	{
 		UniRate.Instance.eventCount = 0;
 		Do("wait 3.1", "tap InstructionButton");
@@ -40,7 +40,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job03_SoundOffAndOn()
+	public void SoundOffAndOn()
 	{
 		Assert.EndsWith("music: none", Do("wait 3.1", "tap SoundOffButton"));
 		Assert.EndsWith("music: menu", Do("tap SoundOnButton"));
@@ -53,7 +53,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job04_ChooseALevel()
+	public void ChooseALevel()
 	{
 		PlayerPrefs.SetInt("Level3Unlocked", 1);
 		Do("wait 3.1", "tap PlayButton");
@@ -66,7 +66,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job05_BrowsePonies()
+	public void BrowsePonies()
 	{
 		GameData d = GameData.instance;
 		PlayerPrefs.SetInt("horseExp4", d.horseExpPerLevel[3] * 3 / 2); // level 2 and half way to 3
@@ -92,7 +92,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job06_BuyAPonyWithCoins()
+	public void BuyAPonyWithCoins()
 	{
 		PlayerPrefs.SetInt("totalCoin", 149);
 		Assert.Equal("button BuyButtonPonyCarousel is not interactable",
@@ -109,7 +109,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job17_EquipmentShop()
+	public void EquipmentShop()
 	{
 		PlayerPrefs.SetInt("totalCoin", 350);
 		Do("wait 3.1", "tap EquipmentButton");
@@ -144,7 +144,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job18_CoinShop()
+	public void CoinShop()
 	{
 		PlayerPrefs.SetInt("totalCoin", 10);
 		Do("wait 3.1", "tap BuyCoinButton");
@@ -159,7 +159,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void Job21_PlayGamesPlugin()
+	public void PlayGamesPlugin()
 	{
 		var client = new GooglePlayGames.Native.UnsupportedAppStateClient("no app state");
 		Assert.Equal("no app state", Assert.Throws<NotImplementedException>(() => client.LoadState(0, null)).Message);

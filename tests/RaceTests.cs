@@ -1,4 +1,4 @@
-// Jobs 7-16, 19 and 20: the race scene, from the start to the results, feeding and ads; and the race's rules.
+// The race scene, from the start to the results, feeding and ads; and the race's rules.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -45,7 +45,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job07_StartRace()
+	public void StartRace()
 	{
 		ToRace();
 		Assert.Equal("Level 1", GameObject.FindWithTag("Level").name);
@@ -76,7 +76,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job08_Ride()
+	public void Ride()
 	{
 		ToRace();
 		Go();
@@ -141,7 +141,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job09_Pickups()
+	public void Pickups()
 	{
 		PlayerPrefs.SetInt("Level2Unlocked", 1);
 		PlayerPrefs.SetInt("collectedCoin", 9);
@@ -171,7 +171,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job10_Rivals()
+	public void Rivals()
 	{
 		ToRace();
 		Go();
@@ -190,7 +190,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job11_Scrolling()
+	public void Scrolling()
 	{
 		ToRace();
 		Assert.Equal(Camera.main.ScreenToWorldPoint(Vector2.zero).x, GameObject.Find("CenterLeft").transform.position.x, 4);
@@ -220,7 +220,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job12_FinishAndResults()
+	public void FinishAndResults()
 	{
 		PlayerPrefs.SetInt("horseExp1", 95);
 		PlayerPrefs.SetInt("totalCoin", 100);
@@ -268,7 +268,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job13_LevelBarAnimates()
+	public void LevelBarAnimates()
 	{
 		PlayerPrefs.SetInt("horseExp1", 20);
 		Win();
@@ -291,7 +291,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job14_AfterTheRace()
+	public void AfterTheRace()
 	{
 		Lose();
 		Assert.False(Shown("NextLevelButton"));
@@ -314,7 +314,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job15_PauseResumeBackQuit()
+	public void PauseResumeBackQuit()
 	{
 		ToRace();
 		Go();
@@ -335,7 +335,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job16_StopAndRestart()
+	public void StopAndRestart()
 	{
 		ToRace();
 		Go();
@@ -355,7 +355,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job19_LeaderboardAndAchievements_AfterALoss()
+	public void LeaderboardAndAchievements_AfterALoss()
 	{
 		PlayerPrefs.SetFloat("bestTime1", 1);
 		Lose();
@@ -371,7 +371,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void Job20_Ads()
+	public void Ads()
 	{
 		Win();
 		Assert.Equal(1, Count("AdMob interstitial shown"));
